@@ -1,0 +1,7 @@
+namespace Patcher
+{
+	public class PatchDirectory
+	{
+		public string Name { get; set; }
+	}
+}
