@@ -337,6 +337,14 @@ namespace Patcher
             void SetThumbnailClip(IntPtr window, IntPtr clip);
         }
 
+        /// <summary>The shell's TaskbarList coclass, created through COM.</summary>
+        [System.Runtime.InteropServices.ComImport,
+         System.Runtime.InteropServices.Guid("56FDF344-FD6D-11d0-958A-006097C9A090"),
+         System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
+        private class CTaskbarList
+        {
+        }
+
         private static ITaskbarList3 taskbar;
         private static bool unavailable;
         private static readonly object Sync = new object();

@@ -42,7 +42,7 @@ namespace Patcher
         private readonly TimeSpan networkTimeout;
 
         public PatchEngine(string rootDirectory, IProgress<PatchProgress> progress)
-            : this(rootDirectory, progress, new Uri("https://patch.example/"), TimeSpan.FromSeconds(30))
+            : this(rootDirectory, progress, new Uri(Config.PatchserverURL), TimeSpan.FromSeconds(30))
         {
         }
 
