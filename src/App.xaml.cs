@@ -7,6 +7,35 @@ using System.Windows.Threading;
 namespace Patcher
 {
     /// <summary>
+    /// The application that App.xaml starts with MainWindow, and the log that the "Details" text
+    /// of DownloadMessages sends the player to.
+    /// </summary>
+    public partial class App : System.Windows.Application
+    {
+        private static readonly object LogSync = new object();
+        /// <summary>
+        /// Appends one timestamped line to syserr/ixdedex.log in the client folder, creating the
+        /// folder. Calls come from background threads, so writes are serialised; a failure to log
+        /// never throws.
+        /// </summary>
+        internal static void Log(string message)
+        {
+            try
+            {
+                string directory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "syserr");
+                lock (LogSync)
+                {
+                    Directory.CreateDirectory(directory);
+                    File.AppendAllText(Path.Combine(directory, "ixdedex.log"),
+                        DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture) + " " + message + Environment.NewLine);
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+    /// <summary>
     /// Resumes a download from its saved partial file. A ".meta" file beside each payload records
     /// the manifest identity, so bytes saved for one manifest entry are never extended with bytes
     /// of another.
