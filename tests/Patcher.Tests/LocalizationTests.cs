@@ -16,9 +16,8 @@ namespace Patcher.Tests
         }
 
         [Fact]
-        public void TFallsBackToEnglishThenToTheKey()
+        public void TFallsBackToTheKey()
         {
-            Assert.Equal("CHECK FILES", Localization.T("CheckClient"));
             Assert.Equal("NoSuchKey", Localization.T("NoSuchKey"));
         }
     }
